@@ -1,6 +1,6 @@
 -- VMGold database schema for PostgreSQL: the tables and the view that the DAL classes read and write.
 -- Names are unquoted, so PostgreSQL stores them in lower case; the DAL and the business classes find
--- DataTable columns whatever their case.
+-- DataTable columns whatever their case. Dates are timestamps, which reach the callers as DateTime.
 
 -- Customers
 CREATE TABLE IFAMast (IFAID serial PRIMARY KEY, IFAName varchar(100), Domain varchar(100),
@@ -10,14 +10,14 @@ CREATE TABLE GrouMast (GrouID serial PRIMARY KEY, GrouName varchar(100), GrouCod
 CREATE TABLE MembMast (MembID serial PRIMARY KEY, GrouID integer REFERENCES GrouMast, MembName varchar(100),
     ShortName varchar(50), PAN varchar(10), TaxStatID integer, EmailID varchar(100), MobiNo varchar(20),
     CustID varchar(20), Head boolean NOT NULL DEFAULT false, ResiAddrID integer, OffiAddrID integer,
-    CreaDate date NOT NULL DEFAULT CURRENT_DATE);
+    CreaDate timestamp NOT NULL DEFAULT CURRENT_DATE);
 CREATE TABLE FoliMast (FoliID serial PRIMARY KEY, MembID integer REFERENCES MembMast, FoliNo varchar(30),
     SchemeName varchar(200), Cost numeric(18,2) NOT NULL DEFAULT 0, CurrValu numeric(18,2) NOT NULL DEFAULT 0,
     BookProf numeric(9,2) NOT NULL DEFAULT 0, StopLoss numeric(9,2) NOT NULL DEFAULT 0);
 CREATE TABLE TranMast (TranID serial PRIMARY KEY, MembID integer REFERENCES MembMast, FoliID integer,
-    ApplNo varchar(30), TranDate date NOT NULL, TranType varchar(20) NOT NULL, Amount numeric(18,2) NOT NULL DEFAULT 0);
+    ApplNo varchar(30), TranDate timestamp NOT NULL, TranType varchar(20) NOT NULL, Amount numeric(18,2) NOT NULL DEFAULT 0);
 CREATE TABLE PoliMast (PoliID serial PRIMARY KEY, GrouID integer, MembID integer, CateID integer,
-    VehiTypeID integer, PoliType varchar(20), Mode varchar(20), RenewDate date, Premium numeric(18,2),
+    VehiTypeID integer, PoliType varchar(20), Mode varchar(20), RenewDate timestamp, Premium numeric(18,2),
     IsReview integer NOT NULL DEFAULT 0);
 CREATE TABLE PortRepo (PortRepoID serial PRIMARY KEY, GrouID integer REFERENCES GrouMast, FilePath varchar(500),
     RepoTitl varchar(200), ModiBy integer, ModiDate timestamp NOT NULL DEFAULT LOCALTIMESTAMP);
@@ -49,10 +49,10 @@ CREATE TABLE RMMast (RMID serial PRIMARY KEY, RMName varchar(100));
 CREATE TABLE SubbMast (SubbID serial PRIMARY KEY, SubbName varchar(100));
 CREATE TABLE GDocLog (DocLogID serial PRIMARY KEY, DocName varchar(200), GDriveDocID varchar(100),
     DocType varchar(50), PrimKeyValu varchar(50));
-CREATE TABLE LiceDeta (IFAID integer NOT NULL, ProdName varchar(50), NoOfUsers integer, ExpiDate date);
+CREATE TABLE LiceDeta (IFAID integer NOT NULL, ProdName varchar(50), NoOfUsers integer, ExpiDate timestamp);
 CREATE TABLE OTPDeta (OTPID serial PRIMARY KEY, MobiNo varchar(20), Source varchar(20), OTP varchar(10),
     CreaTime timestamp NOT NULL DEFAULT LOCALTIMESTAMP);
-CREATE TABLE VersMast (IFAID integer NOT NULL, Type varchar(20), Version varchar(20), ReleDate date);
+CREATE TABLE VersMast (IFAID integer NOT NULL, Type varchar(20), Version varchar(20), ReleDate timestamp);
 
 -- Mail log
 CREATE TABLE MailLog (MailLogID serial PRIMARY KEY, MailTo varchar(200), Subject varchar(200), Body text,

@@ -744,9 +744,9 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                         saveParams.Add(new DBParameter("RepoTitl", RepoTitl));
                         saveParams.Add(new DBParameter("ModiBy", userID));
 
-                        // OK is overwritten on every group, so the returned value reflects only
-                        // the last group that was saved. An earlier false result is lost.
-                        OK = iCommonLibDAL.SavePortfolioReport(saveParams);
+                        // Every group is saved, and OK stays false once any group's save has
+                        // failed.
+                        OK = iCommonLibDAL.SavePortfolioReport(saveParams) && OK;
                     }
                 }
                 return OK;
@@ -1247,12 +1247,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                 System.IO.Directory.CreateDirectory(reportPath);
             }
 
-            // The random part of the file name comes from the name of a newly created temp file,
-            // so repeated exports for the same group do not overwrite each other. For example,
-            // "G102_tmp1A2B.pdf". Path.GetTempFileName also leaves an empty file in the temp
-            // folder on every call.
+            // The random part of the file name comes from Path.GetRandomFileName, which creates
+            // no file, so repeated exports for the same group do not overwrite each other. For
+            // example, "G102_kx3f0q2d.pdf".
             filePath = reportPath + @"\" + groupCode + @"_"
-                + System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetTempFileName()) + ".pdf";
+                + System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()) + ".pdf";
 
 
             return filePath;

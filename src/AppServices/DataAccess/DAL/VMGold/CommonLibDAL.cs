@@ -264,7 +264,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold
         /// </summary>
         private string TransactionFilter(string type, string filterquery)
         {
-            return " FROM TranMast WHERE TranDate BETWEEN CAST(@StartDate AS date) AND CAST(@EndDate AS date)"
+            return " FROM TranMast WHERE TranDate >= CAST(@StartDate AS date) AND TranDate < CAST(@EndDate AS date) + 1"
                 + (string.IsNullOrEmpty(type) ? "" : " AND TranType = @TranType")
                 + (string.IsNullOrWhiteSpace(filterquery) ? "" : " AND (" + filterquery + ")");
         }
@@ -292,7 +292,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold
         public DataTable GetSIPPurchaseWidget(bool ISPURCHASE)
         {
             return DBLibrary.GetDataTable(dataLibrary,
-                "SELECT CAST(date_trunc('month', TranDate) AS date) AS TranMonth, COUNT(*) AS TranCount, SUM(Amount) AS Amount "
+                "SELECT date_trunc('month', TranDate) AS TranMonth, COUNT(*) AS TranCount, SUM(Amount) AS Amount "
                 + "FROM TranMast WHERE TranType = @TranType GROUP BY 1 ORDER BY 1",
                 new DBParameter("TranType", ISPURCHASE ? "PURCHASE" : "SIP"));
         }
@@ -300,7 +300,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold
         public DataSet GetMembDatails(string startdate, string enddate)
         {
             return DBLibrary.GetDataSet(dataLibrary,
-                "SELECT * FROM MembMast WHERE CreaDate BETWEEN CAST(@StartDate AS date) AND CAST(@EndDate AS date) ORDER BY MembID",
+                "SELECT * FROM MembMast WHERE CreaDate >= CAST(@StartDate AS date) AND CreaDate < CAST(@EndDate AS date) + 1 ORDER BY MembID",
                 new DBParameter("StartDate", startdate), new DBParameter("EndDate", enddate));
         }
 

@@ -56,7 +56,7 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold
             else if (IsDispAll != 1 && ParaID == 2)
             {
                 Filter("RenewDate >= CAST(@StarFrom AS date)", "StarFrom", StarFrom);
-                Filter("RenewDate <= CAST(@EndTo AS date)", "EndTo", EndTo);
+                Filter("RenewDate < CAST(@EndTo AS date) + 1", "EndTo", EndTo);
             }
             Filter("CateID = CAST(@CateID AS integer)", "CateID", CateID);
             Filter("GrouID = @GrouID", "GrouID", GroupID);
