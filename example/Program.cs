@@ -22,3 +22,11 @@ DataTable page = commonLib.GetPageData("*", "vwCustomerBrowser", "", "MembName",
 Console.WriteLine("Customer browser, " + recordCount + " in all:");
 foreach (DataRow row in page.Rows)
     Console.WriteLine("  " + row["MembName"] + " (" + row["GrouName"] + "), address check " + row["CheckResAddr"]);
+
+DBParameters mailPage = new DBParameters();
+mailPage.Add(new DBParameter("CurrPage", 1));
+mailPage.Add(new DBParameter("PageSize", 5));
+DataSet mails = new CommonGUIBuisnessLogic(dataLib).GetMailPaging(mailPage);
+Console.WriteLine("Mail log: " + mails.Tables[0].Rows.Count + " on the first page of " + mails.Tables[1].Rows[0]["TotalCount"]);
+DataSet folios = new ConsolidatedBusinessLogic(dataLib).GetConsolidatedData(1);
+Console.WriteLine("Folios of group 1: " + folios.Tables[0].Rows.Count);
