@@ -13,23 +13,21 @@ public class CustomerTests
 
     public CustomerTests() => Db.Reset();
 
-    private static string[] Column(DataTable table, string column) => table.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[column])).ToArray();
-
     [Fact]
     public void GetPageDataOfTheCustomerBrowserMarksTheAddresses()
     {
         ulong count = 0;
         DataTable page = logic.GetPageData("*", "vwCustomerBrowser", "", "MembID", "", 0, 10, true, ref count, null, "MembID");
         Assert.Equal(4UL, count);
-        Assert.Equal(new[] { "2", "0", "2", "2" }, Column(page, "CheckResAddr")); // own, group's, head's own, other
-        Assert.Equal(new[] { "2", "1", "2", "0" }, Column(page, "CheckOffAddr")); // Bina shares the head's; Uma has none
+        Assert.Equal("2,0,2,2", Db.Ids(page, "CheckResAddr")); // own, group's, head's own, other
+        Assert.Equal("2,1,2,0", Db.Ids(page, "CheckOffAddr")); // Bina shares the head's; Uma has none
 
         page = logic.GetPageData("*", "vwCustomerBrowser", "GrouID = 1", "MembName", "DESC", 1, 1, true, ref count, null, "MembID");
         Assert.Equal(2UL, count);
-        Assert.Equal(new[] { "Amit Shah" }, Column(page, "MembName"));
+        Assert.Equal("Amit Shah", Db.Ids(page, "MembName"));
 
         page = logic.GetPageData("MembName", "MembMast", "GrouID = 1 OR GrouID = 2", "", "", 0, 10, true, ref count, 3, "MembID");
-        Assert.Equal(new[] { "Ravi Rao" }, Column(page, "MembName"));
+        Assert.Equal("Ravi Rao", Db.Ids(page, "MembName"));
         Assert.Equal(1UL, count);
     }
 
@@ -39,7 +37,7 @@ public class CustomerTests
         ulong count = 0;
         var oracle = new CommonLibBusinessLogic(Db.Lib(DatabaseType.Oracle));
         DataTable page = oracle.GetPageData("*", "dbo.vwCustomerBrowser", "", "", "", 0, 10, false, ref count, null, "MembID");
-        Assert.Equal("0", Column(page, "CheckResAddr")[1]);
+        Assert.Equal("2,0,2,2", Db.Ids(page, "CheckResAddr"));
         Assert.ThrowsAny<Exception>(() => logic.GetPageData("*", "dbo.vwCustomerBrowser", "", "", "", 0, 10, false, ref count, null, "MembID"));
     }
 
@@ -48,9 +46,9 @@ public class CustomerTests
     {
         ulong count = 0;
         DataTable page = logic.GetPageData(true, "MembMast", "GrouID = 2", "", "DESC", 0, 10, true, ref count, null, "");
-        Assert.Equal(new[] { "Uma Rao", "Ravi Rao" }, Column(page, "MembName"));
+        Assert.Equal("Uma Rao,Ravi Rao", Db.Ids(page, "MembName"));
         page = logic.GetPageData(false, "MembMast", "", "", "", 0, 1, true, ref count, 4, "");
-        Assert.Equal(new[] { "Uma Rao" }, Column(page, "MembName"));
+        Assert.Equal("Uma Rao", Db.Ids(page, "MembName"));
         page = logic.GetPageData(false, "MembMast", "", "", "", 0, 1, true, ref count, null, "");
         Assert.Equal(4, page.Rows.Count);
         Assert.Equal(4UL, count);
@@ -83,7 +81,7 @@ public class CustomerTests
         Assert.False(logic.IsAutoImportEmailUnique("import@vasant.in", 2));
         Assert.True(logic.IsIFAMobiNoUnique("9900000001", 1));
         Assert.False(logic.IsIFAMobiNoUnique("9900000001", 2));
-        Assert.Equal(new[] { "1", "3", "4" }, Column(logic.IsPanMobUnique("ABCDE1234F", "9800000003", "uma@rao.in"), "MembID"));
+        Assert.Equal("1,3,4", Db.Ids(logic.IsPanMobUnique("ABCDE1234F", "9800000003", "uma@rao.in"), "MembID"));
     }
 
     private string Referance(string key, int id, string name, ApplicationName application = ApplicationName.Power)
@@ -122,10 +120,10 @@ public class CustomerTests
     public void LookupsOfIFAsCRMGroupsAndRMs()
     {
         Assert.Equal(2, logic.GetIFADetails("", "", 0, "", "").Rows.Count);
-        Assert.Equal(new[] { "2" }, Column(logic.GetIFADetails("Kiran Wealth", null, 0, "", ""), "IFAID"));
+        Assert.Equal("2", Db.Ids(logic.GetIFADetails("Kiran Wealth", null, 0, "", ""), "IFAID"));
         Assert.Empty(logic.GetIFADetails("", "vasant.in", 2, "", "").Rows.Cast<DataRow>());
-        Assert.Equal(new[] { "1" }, Column(logic.GetIFADetails("", "", 0, "info@vasant.in", "9900000001"), "IFAID"));
-        Assert.Equal(new[] { "HNI", "Retail" }, Column(logic.GetCRMGrouMast(), "CRMGrouName"));
-        Assert.Equal(new[] { "Asha", "Zubin" }, Column(logic.GetRMMast(), "RMName"));
+        Assert.Equal("1", Db.Ids(logic.GetIFADetails("", "", 0, "info@vasant.in", "9900000001"), "IFAID"));
+        Assert.Equal("HNI,Retail", Db.Ids(logic.GetCRMGrouMast(), "CRMGrouName"));
+        Assert.Equal("Asha,Zubin", Db.Ids(logic.GetRMMast(), "RMName"));
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Data;
 using System.IO;
+using System.Linq;
 using Npgsql;
 using Xunit;
 using Bralerio.Shared.DataAccess;
@@ -18,6 +20,12 @@ internal static class Db
     internal static DataLib Lib(DatabaseType database = DatabaseType.PostgreSQL) => new DataLib(database, ConnectionString);
 
     internal static void Reset() => Scalar(File.ReadAllText("Seed.sql"));
+
+    /// <summary>The column's values, comma-separated.</summary>
+    internal static string Ids(DataTable table, string column) => string.Join(",", table.Rows.Cast<DataRow>().Select(r => r[column]));
+
+    /// <summary>The rows, each comma-separated, separated by semicolons.</summary>
+    internal static string Rows(DataTable table) => string.Join(";", table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
 
     /// <summary>Runs the SQL with the values as @p0, @p1, ... and returns the first value.</summary>
     internal static object Scalar(string sql, params object[] values)

@@ -12,8 +12,6 @@ public class MailConsolidatedTests
 
     public MailConsolidatedTests() => Db.Reset();
 
-    private static string Ids(DataTable table, string column) => string.Join(",", table.Rows.Cast<DataRow>().Select(r => r[column]));
-
     [Fact]
     public void MailLogIsReadByKeysAndByPage()
     {
@@ -21,23 +19,23 @@ public class MailConsolidatedTests
         keys.Tables.Add().Columns.Add("MailLogID", typeof(int));
         keys.Tables[0].Rows.Add(3);
         keys.Tables[0].Rows.Add(1);
-        Assert.Equal("One,Three", Ids(mail.GetMailDataSet(keys).Tables[0], "Subject"));
+        Assert.Equal("One,Three", Db.Ids(mail.GetMailDataSet(keys).Tables[0], "Subject"));
 
         DBParameters page = new DBParameters();
         page.Add(new DBParameter("CurrPage", 2));
         page.Add(new DBParameter("PageSize", 2));
         DataSet paged = mail.GetMailPaging(page);
-        Assert.Equal("One", Ids(paged.Tables[0], "Subject"));
+        Assert.Equal("One", Db.Ids(paged.Tables[0], "Subject"));
         Assert.Equal(3L, paged.Tables[1].Rows[0][0]);
         page.Item("CurrPage").Value = 1;
-        Assert.Equal("Three,Two", Ids(mail.GetMailPaging(page).Tables[0], "Subject"));
+        Assert.Equal("Three,Two", Db.Ids(mail.GetMailPaging(page).Tables[0], "Subject"));
     }
 
     [Fact]
     public void ConsolidatedDataIsReadAndSavedBack()
     {
         DataSet folios = consolidated.GetConsolidatedData(1);
-        Assert.Equal("1,2,3", Ids(folios.Tables[0], "FoliID"));
+        Assert.Equal("1,2,3", Db.Ids(folios.Tables[0], "FoliID"));
         folios.Tables[0].Rows[0]["CurrValu"] = 1500m;
         folios.Tables[0].Rows[2]["StopLoss"] = 5m;
         Assert.True(consolidated.SaveConsolidatedData(folios));
@@ -50,7 +48,7 @@ public class MailConsolidatedTests
     private string Renew(int paraID = 0, string month = "", string year = "", string cate = "", int group = 0, int member = 0,
         int page = 1, int size = 10, int vehicle = 0, int all = 0, string from = "", string to = "", string mode = "",
         string type = "", string review = "") =>
-        Ids(consolidated.GetConsolidateRenewList(paraID, month, year, cate, group, member, false, page, size, vehicle, all,
+        Db.Ids(consolidated.GetConsolidateRenewList(paraID, month, year, cate, group, member, false, page, size, vehicle, all,
             from, to, mode, type, review), "PoliID");
 
     [Fact]

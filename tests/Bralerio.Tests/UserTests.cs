@@ -11,8 +11,6 @@ public class UserTests
 
     public UserTests() => Db.Reset();
 
-    private static string Rows(DataTable table) => string.Join(";", table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
-
     private static DataTable Table(string[] columns, params object[][] rows)
     {
         DataTable table = new DataTable();
@@ -67,7 +65,7 @@ public class UserTests
         logic.CreateTempTable("TempMemb", Table(new[] { "ID" }, new object[] { 1 }), "MembID");
         logic.CreateTempTable("TempMemb", Table(new[] { "ID" }, new object[] { 2 }, new object[] { 4 }), "MembID");
         DataTable page = logic.GetPageData("m.MembName", "MembMast m JOIN TempMemb t ON t.MembID = m.MembID", "", "", "", 0, 10, false, ref count, null, "");
-        Assert.Equal("Bina Shah;Uma Rao", Rows(page));
+        Assert.Equal("Bina Shah;Uma Rao", Db.Rows(page));
     }
 
     [Fact]
@@ -76,13 +74,13 @@ public class UserTests
         string[] columns = { "ColuName", "ColuOrde", "Visible" };
         Assert.True(logic.SaveBrowserSetting(7, Table(columns, new object[] { "PAN", 2, false }, new object[] { "MembName", 1, true })));
         Assert.True(logic.SaveBrowserSetting(8, Table(columns, new object[] { "PAN", 1, true })));
-        Assert.Equal("MembName,1,True;PAN,2,False", Rows(logic.GetGetCustomerBrowserSettingData(7)));
+        Assert.Equal("MembName,1,True;PAN,2,False", Db.Rows(logic.GetGetCustomerBrowserSettingData(7)));
         logic.SaveBrowserSetting(7, Table(columns, new object[] { "CustID", 1, true }));
-        Assert.Equal("CustID,1,True", Rows(logic.GetGetCustomerBrowserSettingData(7)));
+        Assert.Equal("CustID,1,True", Db.Rows(logic.GetGetCustomerBrowserSettingData(7)));
 
         Assert.True(logic.SaveTempCustBrowDeta(7, Table(new[] { "MembID", "Selected" }, new object[] { 3, false }, new object[] { 1, false })));
         Assert.True(logic.UpdateTempCustBrowDeta("UPDATE TempCustBrowDeta SET Selected = true WHERE MembID = 3"));
-        Assert.Equal("1,False;3,True", Rows(logic.GetTempCustBrowDeta(7)));
+        Assert.Equal("1,False;3,True", Db.Rows(logic.GetTempCustBrowDeta(7)));
     }
 
     [Fact]
@@ -91,10 +89,10 @@ public class UserTests
         string[] columns = { "UserID", "MenuID", "MenuName" };
         Assert.True(logic.SaveFavouriteMenu(Table(columns, new object[] { 7, 10, "Groups" }, new object[] { 8, 10, "Groups" })));
         Assert.True(logic.SaveFavouriteMenu(Table(columns, new object[] { 7, 10, "Groups" }, new object[] { 7, 11, "Folios" })));
-        Assert.Equal("7,11,Folios;7,10,Groups", Rows(logic.GetFavouriteMenu(7)));
+        Assert.Equal("7,11,Folios;7,10,Groups", Db.Rows(logic.GetFavouriteMenu(7)));
         Assert.True(logic.DeleteFavouriteMenu(10, 7));
         Assert.False(logic.DeleteFavouriteMenu(10, 7));
-        Assert.Equal("7,11,Folios", Rows(logic.GetFavouriteMenu(7)));
+        Assert.Equal("7,11,Folios", Db.Rows(logic.GetFavouriteMenu(7)));
     }
 
     [Fact]
@@ -103,7 +101,7 @@ public class UserTests
         int docLogID = logic.InsertGoogleDriveDocLog("kyc.pdf", "g1", "KYC", "3", 0);
         Assert.Equal(docLogID + 1, logic.InsertGoogleDriveDocLog("pan.pdf", "g2", "PAN", "3", 0));
         Assert.Equal(docLogID, logic.InsertGoogleDriveDocLog("kyc2.pdf", "g3", "KYC", "4", docLogID));
-        Assert.Equal(docLogID + ",kyc2.pdf,g3,KYC,4;" + (docLogID + 1) + ",pan.pdf,g2,PAN,3", Rows(logic.GetGDocsFileID()));
+        Assert.Equal(docLogID + ",kyc2.pdf,g3,KYC,4;" + (docLogID + 1) + ",pan.pdf,g2,PAN,3", Db.Rows(logic.GetGDocsFileID()));
 
         DataRow licence = logic.GetLicenseDetails("1").Tables[0].Rows.Cast<DataRow>().Single();
         Assert.Equal(new DateTime(2027, 3, 31), licence["ExpiDate"]);

@@ -15,14 +15,12 @@ public class WidgetTests
     private static string Rows(DataTable table) =>
         string.Join(";", table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray.Select(v => v is DateTime d ? d.ToString("yyyy-MM") : Convert.ToString(v)))));
 
-    private static string Ids(DataTable table, string column) => string.Join(",", table.Rows.Cast<DataRow>().Select(r => r[column]));
-
     [Fact]
     public void TransactionWidgetsFilterByDatesTypeAndQuery()
     {
         Assert.Equal("PURCHASE,2,3000.00;SIP,2,1000.00", Rows(logic.GetBusinessWidgetData("2026-01-01", "2026-02-28")));
-        Assert.Equal("2,3", Ids(logic.GetTotalInward("2026-01-01", "2026-12-31", "SIP", ""), "TranID"));
-        Assert.Equal("1,2", Ids(logic.GetTotalInward("2026-01-01", "2026-01-31", "", "MembID = 1 OR MembID = 3"), "TranID"));
+        Assert.Equal("2,3", Db.Ids(logic.GetTotalInward("2026-01-01", "2026-12-31", "SIP", ""), "TranID"));
+        Assert.Equal("1,2", Db.Ids(logic.GetTotalInward("2026-01-01", "2026-01-31", "", "MembID = 1 OR MembID = 3"), "TranID"));
         Assert.Equal("PURCHASE,3000.00;SIP,1000.00", Rows(logic.GetTotalSumm("2026-01-01", "2026-12-31", null, "MembID <> 4").Tables[0]));
         Assert.Equal("SIP,1000.00", Rows(logic.GetTotalSumm("2026-01-01", "2026-12-31", "SIP", null).Tables[0]));
         Assert.Equal("2026-01,1,1000.00;2026-02,1,2000.00", Rows(logic.GetSIPPurchaseWidget(true)));
@@ -32,8 +30,8 @@ public class WidgetTests
     [Fact]
     public void MemberAndFolioWidgetsAndCounts()
     {
-        Assert.Equal("2,3", Ids(logic.GetMembDatails("2026-02-01", "2026-03-31").Tables[0], "MembID"));
-        Assert.Equal("1,2", Ids(logic.GetBookProfitStopLossWidgetData(), "FoliID")); // F3 sets no target, F4 misses both
+        Assert.Equal("2,3", Db.Ids(logic.GetMembDatails("2026-02-01", "2026-03-31").Tables[0], "MembID"));
+        Assert.Equal("1,2", Db.Ids(logic.GetBookProfitStopLossWidgetData(), "FoliID")); // F3 sets no target, F4 misses both
         Assert.Equal(4, logic.GetCurrentCustomerCount());
         Assert.Equal(3, logic.GetSubbrokerCount());
     }
@@ -53,7 +51,7 @@ public class WidgetTests
         Assert.Contains(Directory.GetFiles("."), f => Path.GetFileName(f).StartsWith(@"VMGoldData\PortFolioReports\O\O'X_")
             && File.ReadAllText(f).EndsWith("{Groups.GrouCode} = 'O''X'"));
         DataTable saved = logic.GetPageData("*", "PortRepo", "RepoTitl = 'MF Portfolio' AND ModiBy = 5", "GrouID", "", 0, 9, false, ref Unused, null, "");
-        Assert.Equal("1,2", Ids(saved, "GrouID"));
+        Assert.Equal("1,2", Db.Ids(saved, "GrouID"));
         foreach (DataRow row in saved.Rows)
         {
             string code = (int)row["GrouID"] == 1 ? "G101" : "G102";
