@@ -24,8 +24,9 @@ internal static class Db
     /// <summary>The column's values, comma-separated.</summary>
     internal static string Ids(DataTable table, string column) => string.Join(",", table.Rows.Cast<DataRow>().Select(r => r[column]));
 
-    /// <summary>The rows, each comma-separated, separated by semicolons.</summary>
-    internal static string Rows(DataTable table) => string.Join(";", table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
+    /// <summary>The rows, each comma-separated (dates as yyyy-MM-dd), separated by semicolons.</summary>
+    internal static string Rows(DataTable table) => string.Join(";", table.Rows.Cast<DataRow>()
+        .Select(r => string.Join(",", r.ItemArray.Select(v => v is DateTime d ? d.ToString("yyyy-MM-dd") : Convert.ToString(v)))));
 
     /// <summary>Runs the SQL with the values as @p0, @p1, ... and returns the first value.</summary>
     internal static object Scalar(string sql, params object[] values)

@@ -12,19 +12,16 @@ public class WidgetTests
 
     public WidgetTests() => Db.Reset();
 
-    private static string Rows(DataTable table) =>
-        string.Join(";", table.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray.Select(v => v is DateTime d ? d.ToString("yyyy-MM") : Convert.ToString(v)))));
-
     [Fact]
     public void TransactionWidgetsFilterByDatesTypeAndQuery()
     {
-        Assert.Equal("PURCHASE,2,3000.00;SIP,2,1000.00", Rows(logic.GetBusinessWidgetData("2026-01-01", "2026-02-28")));
+        Assert.Equal("PURCHASE,2,3000.00;SIP,2,1000.00", Db.Rows(logic.GetBusinessWidgetData("2026-01-01", "2026-02-28")));
         Assert.Equal("2,3", Db.Ids(logic.GetTotalInward("2026-01-01", "2026-12-31", "SIP", ""), "TranID"));
         Assert.Equal("1,2", Db.Ids(logic.GetTotalInward("2026-01-01", "2026-01-31", "", "MembID = 1 OR MembID = 3"), "TranID"));
-        Assert.Equal("PURCHASE,3000.00;SIP,1000.00", Rows(logic.GetTotalSumm("2026-01-01", "2026-12-31", null, "MembID <> 4").Tables[0]));
-        Assert.Equal("SIP,1000.00", Rows(logic.GetTotalSumm("2026-01-01", "2026-12-31", "SIP", null).Tables[0]));
-        Assert.Equal("2026-01,1,1000.00;2026-02,1,2000.00", Rows(logic.GetSIPPurchaseWidget(true)));
-        Assert.Equal("2026-01,1,500.00;2026-02,1,500.00", Rows(logic.GetSIPPurchaseWidget(false)));
+        Assert.Equal("PURCHASE,3000.00;SIP,1000.00", Db.Rows(logic.GetTotalSumm("2026-01-01", "2026-12-31", null, "MembID <> 4").Tables[0]));
+        Assert.Equal("SIP,1000.00", Db.Rows(logic.GetTotalSumm("2026-01-01", "2026-12-31", "SIP", null).Tables[0]));
+        Assert.Equal("2026-01-01,1,1000.00;2026-02-01,1,2000.00", Db.Rows(logic.GetSIPPurchaseWidget(true)));
+        Assert.Equal("2026-01-01,1,500.00;2026-02-01,1,500.00", Db.Rows(logic.GetSIPPurchaseWidget(false)));
     }
 
     [Fact]

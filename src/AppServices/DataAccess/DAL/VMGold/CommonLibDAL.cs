@@ -26,20 +26,22 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold
         }
 
         #region " Schedules "
+        /// <summary>
+        /// The schedule columns, with CurrentWeekDay the weekday digit of NextRunDateTime (0 = Sunday).
+        /// </summary>
+        private const string ScheduleSelect = "SELECT ScheConfID, ApplID, FreqTypeID, NextRunDateTime, ScheEndDateTime, "
+            + "WeekDays, Active, CAST(EXTRACT(DOW FROM NextRunDateTime) AS integer) AS CurrentWeekDay FROM ScheConf ";
+
         public DataTable GetSchedule(ApplicationName applicationName, int scheduleId)
         {
-            return DBLibrary.GetDataTable(dataLibrary,
-                "SELECT ScheConfID, ApplID, FreqTypeID, NextRunDateTime, ScheEndDateTime, WeekDays, Active, "
-                + "CAST(EXTRACT(DOW FROM NextRunDateTime) AS integer) AS CurrentWeekDay FROM ScheConf "
+            return DBLibrary.GetDataTable(dataLibrary, ScheduleSelect
                 + "WHERE ApplID = @ApplID AND (@ScheConfID = 0 OR ScheConfID = @ScheConfID) ORDER BY ScheConfID",
                 new DBParameter("ApplID", (int)applicationName), new DBParameter("ScheConfID", scheduleId));
         }
 
         public DataTable GetScheduleConfig(ApplicationName applicationName)
         {
-            return DBLibrary.GetDataTable(dataLibrary,
-                "SELECT ScheConfID, ApplID, FreqTypeID, NextRunDateTime, ScheEndDateTime, WeekDays, Active, "
-                + "CAST(EXTRACT(DOW FROM NextRunDateTime) AS integer) AS CurrentWeekDay FROM ScheConf "
+            return DBLibrary.GetDataTable(dataLibrary, ScheduleSelect
                 + "WHERE ApplID = @ApplID AND Active AND NextRunDateTime <= @Now ORDER BY ScheConfID",
                 new DBParameter("ApplID", (int)applicationName), new DBParameter("Now", DateTime.Now));
         }
