@@ -45,9 +45,9 @@ public class ScheduleTests
     public void WeeklyScheduleMovesToTheNextChosenWeekDay()
     {
         Assert.Equal(new DateTime(2026, 12, 16, 10, 0, 0), Next(2)["NextRunDateTime"]); // Monday of 135: Wednesday
-        Assert.Equal(new DateTime(2026, 12, 21, 10, 0, 0), Next(3)["NextRunDateTime"]); // Friday, the last: Monday
-        Assert.Equal(new DateTime(2026, 12, 16, 10, 0, 0), Next(4)["NextRunDateTime"]); // Monday not in 35: Wednesday
-        Assert.Equal(new DateTime(2026, 12, 21, 10, 0, 0), Next(10)["NextRunDateTime"]); // Saturday after 13: Monday
+        Assert.Equal(new DateTime(2026, 12, 23, 10, 0, 0), Next(3)["NextRunDateTime"]); // Friday, the last of 35: Wednesday
+        Assert.Equal(new DateTime(2026, 12, 18, 10, 0, 0), Next(4)["NextRunDateTime"]); // Thursday not in 35: Friday
+        Assert.Equal(new DateTime(2026, 12, 23, 10, 0, 0), Next(10)["NextRunDateTime"]); // Saturday after 35: Wednesday
     }
 
     [Fact]
@@ -62,10 +62,15 @@ public class ScheduleTests
     [Fact]
     public void SetNextRunDateTimeOfTheApplicationMovesOnlyActiveDueSchedules()
     {
+        Db.Scalar("UPDATE ScheConf SET NextRunDateTime = '2026-01-05 10:00' WHERE ScheConfID = 2");
         Assert.True(logic.SetNextRunDateTime(ApplicationName.Power));
         DateTime next = (DateTime)logic.GetSchedule(ApplicationName.Power, 1)["NextRunDateTime"];
         Assert.InRange(next, DateTime.Now, DateTime.Now.AddDays(1));
         Assert.Equal(new TimeSpan(9, 0, 0), next.TimeOfDay);
+        DateTime weekly = (DateTime)logic.GetSchedule(ApplicationName.Power, 2)["NextRunDateTime"]; // 135 from now on
+        Assert.InRange(weekly, DateTime.Now, DateTime.Now.AddDays(3));
+        Assert.Equal(new TimeSpan(10, 0, 0), weekly.TimeOfDay);
+        Assert.Contains(weekly.DayOfWeek, new[] { DayOfWeek.Monday, DayOfWeek.Wednesday, DayOfWeek.Friday });
         Assert.Equal(new DateTime(2026, 1, 1, 9, 0, 0), logic.GetSchedule(ApplicationName.Power, 8)["NextRunDateTime"]);
     }
 

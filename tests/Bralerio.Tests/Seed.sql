@@ -18,10 +18,10 @@ INSERT INTO PoliMast VALUES (1, 1, 1, 1, 0, 'MOTOR', 'ONLINE', '2026-01-15', 500
     (4, 2, 4, 1, 0, 'MOTOR', 'ONLINE', '2027-01-10', 3000, 0);
 INSERT INTO ScheConf (ApplID, FreqTypeID, NextRunDateTime, ScheEndDateTime, WeekDays, Active) VALUES
     (1, 2, '2026-01-01 09:00', NULL, '', true), (1, 3, '2026-12-14 10:00', NULL, '135', true),
-    (1, 3, '2026-12-18 10:00', NULL, '135', true), (1, 3, '2026-12-14 10:00', NULL, '35', true),
+    (1, 3, '2026-12-18 10:00', NULL, '35', true), (1, 3, '2026-12-17 10:00', NULL, '35', true),
     (1, 2, '2030-01-01 09:00', '2030-01-01 18:00', '', true), (1, 1, '2030-01-01 09:00', NULL, '', true),
     (1, 4, '2030-01-31 09:00', '2031-01-01 00:00', '', true), (1, 2, '2026-01-01 09:00', NULL, '', false),
-    (2, 5, '2030-02-01 09:00', NULL, '', true), (1, 3, '2026-12-19 10:00', NULL, '13', true);
+    (2, 5, '2030-02-01 09:00', NULL, '', true), (1, 3, '2026-12-19 10:00', NULL, '35', true);
 INSERT INTO ApplMast VALUES (1, 'Power', false);
 INSERT INTO CRMGrouMast (CRMGrouName) VALUES ('Retail'), ('HNI');
 INSERT INTO RMMast (RMName) VALUES ('Zubin'), ('Asha');

@@ -110,6 +110,13 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 							if(nextRunDateTime < currentDateTime)
 								nextRunDateTime = nextRunDateTime.AddYears(1);
 							break;
+
+						case FrequencyType.Weekly:
+							// the first chosen week day from now on, at the same time of day
+							nextRunDateTime = nextRunDateTime.AddDays(timespan.Days);
+							for(noOfDays = 0; (noOfDays < 7) && ((nextRunDateTime < currentDateTime) || (weekDays.IndexOf(nextRunDateTime.DayOfWeek.GetHashCode().ToString()) == -1)); noOfDays++)
+								nextRunDateTime = nextRunDateTime.AddDays(1);
+							break;
 					}
 					
 					// Set in Datatable
@@ -181,11 +188,20 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 							// number of days until that choice
 
 							iwday = Convert.ToInt32(currentWeekDay) - Convert.ToInt32(weekDays[0].ToString());
+							foreach(char weekDay in weekDays)
+							{
+								if(weekDay > currentWeekDay[0])
+								{
+									// a later choice of this week comes first
+									iwday = currentWeekDay[0] - weekDay;
+									break;
+								}
+							}
 							nextRunDateTime = nextRunDateTime.AddDays(-iwday);
 							if(iwday > 0)
 							{
 								// increment the days by 7.
-								interval = 8 - Convert.ToDouble(weekDays[0].ToString());
+								interval = 7;
 								nextRunDateTime = nextRunDateTime.AddDays(interval);
 							}
 						}
@@ -195,8 +211,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 							if(currentIndex == weekDays.Length -1)
 							{
 								// if curWeekDay is the last one in the weekDays Choice
-								// then increment the days by 7.
-								interval = 8 - Convert.ToDouble(weekDays[currentIndex].ToString());
+								// then move on to the first choice of the next week.
+								interval = 7 - Convert.ToDouble(weekDays[currentIndex].ToString()) + Convert.ToDouble(weekDays[0].ToString());
 								nextRunDateTime = nextRunDateTime.AddDays(interval);
 							}
 							else
@@ -259,11 +275,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 			{
 				if((series.Trim().Length == 1) || (series.Trim().Length ==0) || (series.Trim().Length ==2))
 				{
-					autoCode = iCommonLibDAL.GetAutoGroupCode(series);
+					autoCode = iCommonLibDAL.GetAutoGroupCode(series.Trim());
 					
 					if(series.Trim().Length == 1)
 					{
-						userID = series + autoCode.ToString().PadLeft(5, '0');
+						userID = series.Trim() + autoCode.ToString().PadLeft(5, '0');
 					}
 					else if(series.Trim().Length == 0)
 					{
@@ -271,7 +287,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 					}
 					else if(series.Trim().Length ==2)
 					{
-						userID = series + autoCode.ToString().PadLeft(4, '0');
+						userID = series.Trim() + autoCode.ToString().PadLeft(4, '0');
 					}
 					return userID;
 				}
@@ -302,7 +318,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 			{
 				if((emailAddress != null) && (emailAddress.Trim() != ""))
 				{
-					emailAddressList = emailAddress.Split(new char[] {',',';'});
+					emailAddressList = emailAddress.Split(new char[] {',',';'}, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 					validationStatus = true;
 					
 					regExPattern = @"^([a-zA-Z0-9_\-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([a-zA-Z0-9\-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$";
@@ -356,6 +372,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 						groupOffiAddrID = Convert.ToInt32(DBLibrary.IsNull(drTemp["GrouOffiAddrID"], typeof(int)));
 						groupHeadResiAddrID = Convert.ToInt32(DBLibrary.IsNull(drTemp["GrouHeadResiAddrID"], typeof(int)));
 						groupHeadOffiAddrID = Convert.ToInt32(DBLibrary.IsNull(drTemp["GrouHeadOffiAddrID"], typeof(int)));
+					}
+					else
+					{
+						groupResiAddrID = groupOffiAddrID = groupHeadResiAddrID = groupHeadOffiAddrID = 0;
 					}
 					
 					if(mRow["ResiAddrID"] != DBNull.Value)
