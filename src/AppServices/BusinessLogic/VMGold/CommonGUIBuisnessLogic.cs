@@ -52,12 +52,9 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                 this.CreateDALInstance();
                 return iCommonGUISQLDAL.GetMailDataSet(parameters);
             }
-            catch (Exception e)
+            catch
             {
                 throw;
-            }
-            finally
-            {
             }
         }
 
@@ -74,12 +71,9 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                 this.CreateDALInstance();
                 return iCommonGUISQLDAL.GetMailPaging(dbParam);
             }
-            catch (Exception e)
+            catch
             {
                 throw;
-            }
-            finally
-            {
             }
         }
         #region Private functions

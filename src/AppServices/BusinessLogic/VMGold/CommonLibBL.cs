@@ -67,7 +67,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 			int intFreqTypeId = 0;
 			DateTime nextRunDateTime = new DateTime(1900, 1, 1), scheduleEndDateTime = new DateTime(1900, 1, 1), currentDateTime = new DateTime(1900, 1, 1);
 			string currentWeekDay = "", weekDays = "";
-			int currentIndex = 0;
 			double noOfDays = 0;
 			TimeSpan timespan;
 			
@@ -146,8 +145,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
 			string currentWeekDay = "", weekDays = "";
 			int currentIndex = 0;
-			double noOfDays = 0, interval = 0;
-			double idayno = 0, iwday = 0;
+			double interval = 0;
+			double iwday = 0;
 			FrequencyType freqType;
 			int intFreqTypeId = 0;
 			
@@ -356,8 +355,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 		/// <returns>DataTable</returns>
 		internal DataTable ModifyMemberDetails(DataTable memberDetails, ICommonLibDAL iCommonLibDAL)
 		{
-			DataRow memberRow = null;
-			DataRow[] membersCollection = null;
 			int groupHeadResiAddrID = 0, groupHeadOffiAddrID = 0, memberResiAddrID = 0, memberOffiAddrID = 0;
 			int groupResiAddrID = 0, groupOffiAddrID = 0;
 			DataRow drTemp = null;

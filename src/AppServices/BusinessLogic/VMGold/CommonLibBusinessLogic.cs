@@ -211,7 +211,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             bool returnRecordCount, ref ulong recordCount, object filterBy, string flag)
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -238,10 +237,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
         }
 
         /// <summary>
@@ -252,7 +247,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         public DataTable GetGetCustomerBrowserSettingData(int UserID)
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -264,10 +258,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
         }
 
         /// <summary>
@@ -276,7 +266,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         public DataTable GetCRMGrouMast() 
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -288,10 +277,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
             
         }
 
@@ -301,7 +286,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         public DataTable GetRMMast() 
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -313,10 +297,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
             
         }
 
@@ -327,7 +307,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         public DataTable GetTempCustBrowDeta(int UserID)
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -338,10 +317,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             catch
             {
                 throw;
-            }
-            finally
-            {
-                commonLibBL = null;
             }
         }
 
@@ -623,7 +598,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         public DataTable IsPanMobUnique(string panNumber, string mobnumber, string emailid)
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -634,10 +608,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             catch
             {
                 throw;
-            }
-            finally
-            {
-                commonLibBL = null;
             }
         }
 
@@ -650,7 +620,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         public DataTable GetBusinessWidgetData(string StartDate, string EndDate)
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -662,17 +631,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
         }
 
 
         public DataTable GetBookProfitStopLossWidgetData()
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -683,10 +647,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             catch
             {
                 throw;
-            }
-            finally
-            {
-                commonLibBL = null;
             }
         }
         
@@ -1273,7 +1233,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         public DataTable GetTotalInward(string startdate, string enddate, string type, string filterquery)
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -1285,16 +1244,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
         }
 
         public DataTable GetSIPPurchaseWidget(bool ISPURCHASE)
         {
             DataTable returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -1306,16 +1260,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
         }
 
         public DataSet GetTotalSumm(string startdate, string enddate, string type, string filterquery)
         {
             DataSet returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -1327,16 +1276,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
         }
 
         public DataSet GetMembDatails(string startdate, string enddate)
         {
             DataSet returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -1347,10 +1291,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             catch
             {
                 throw;
-            }
-            finally
-            {
-                commonLibBL = null;
             }
         }
 
@@ -1385,7 +1325,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         public DataSet GetOTPList(string MobNo, string Source)
         {
             DataSet returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -1397,16 +1336,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-                commonLibBL = null;
-            }
         }
 
         public DataSet GetVersion(string IFAID, string TYPE)
         {
             DataSet returnValue = null;
-            CommonLibBL commonLibBL = null;
 
             try
             {
@@ -1417,10 +1351,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             catch
             {
                 throw;
-            }
-            finally
-            {
-                commonLibBL = null;
             }
         }
 
@@ -1450,9 +1380,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 throw;
             }
-            finally
-            {
-            }
         }
 
         public bool DeleteFavouriteMenu(int MenuID,int UserID)
@@ -1465,9 +1392,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             catch
             {
                 throw;
-            }
-            finally
-            {
             }
         }
         
