@@ -77,7 +77,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 				scheduleTable = iCommonLibDAL.GetScheduleConfig(applicationName);
 				currentDateTime = DateTime.Now;
 				
-				timespan = new TimeSpan();
 				foreach(DataRow scheduleRow in scheduleTable.Rows)
 				{
 					intFreqTypeId = Convert.ToInt32(scheduleRow["FreqTypeID"]);

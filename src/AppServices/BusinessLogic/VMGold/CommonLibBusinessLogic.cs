@@ -210,14 +210,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             string orderByColumn, string sortOrder, int currentPage, int pageSize,
             bool returnRecordCount, ref ulong recordCount, object filterBy, string flag)
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
                 // recordCount is passed by ref, so the count the DAL writes into it reaches the
                 // caller unchanged.
-                returnValue = iCommonLibDAL.GetPageData(
+                return iCommonLibDAL.GetPageData(
                                                         usePaging, 
                                                         id,
                                                         whereClause, 
@@ -230,8 +228,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                                                         filterBy, 
                                                         flag
                                                         );
-      
-                return returnValue;
             }
             catch
             {
@@ -246,13 +242,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// <returns>return browser setting data</returns>
         public DataTable GetGetCustomerBrowserSettingData(int UserID)
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetGetCustomerBrowserSettingData(UserID);
-                return returnValue;
+                return iCommonLibDAL.GetGetCustomerBrowserSettingData(UserID);
             }
             catch
             {
@@ -265,13 +258,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// </summary>
         public DataTable GetCRMGrouMast() 
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetCRMGrouMast();
-                return returnValue;
+                return iCommonLibDAL.GetCRMGrouMast();
             }
             catch
             {
@@ -285,13 +275,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// </summary>
         public DataTable GetRMMast() 
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetRMMast();
-                return returnValue;
+                return iCommonLibDAL.GetRMMast();
             }
             catch
             {
@@ -306,13 +293,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// <param name="UserID">User ID</param>
         public DataTable GetTempCustBrowDeta(int UserID)
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetTempCustBrowDeta(UserID);
-                return returnValue;
+                return iCommonLibDAL.GetTempCustBrowDeta(UserID);
             }
             catch
             {
@@ -597,13 +581,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// <returns>A datatable of the matching records</returns>
         public DataTable IsPanMobUnique(string panNumber, string mobnumber, string emailid)
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.IsPanMobUnique(panNumber, mobnumber, emailid);
-                return returnValue;
+                return iCommonLibDAL.IsPanMobUnique(panNumber, mobnumber, emailid);
             }
             catch
             {
@@ -619,13 +600,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// <returns>A datatable of Business Widget data</returns>
         public DataTable GetBusinessWidgetData(string StartDate, string EndDate)
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetBusinessWidgetData(StartDate, EndDate);
-                return returnValue;
+                return iCommonLibDAL.GetBusinessWidgetData(StartDate, EndDate);
             }
             catch
             {
@@ -636,13 +614,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         public DataTable GetBookProfitStopLossWidgetData()
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetBookProfitStopLossWidgetData();
-                return returnValue;
+                return iCommonLibDAL.GetBookProfitStopLossWidgetData();
             }
             catch
             {
@@ -696,7 +671,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
                         // The report title stored with each file is the DataTable's TableName, so
                         // it is the same for every group in one call.
-                        RepoTitl = groupCodeTable.TableName.ToString();
+                        RepoTitl = groupCodeTable.TableName;
 
                         DBParameters saveParams = new DBParameters();
                         saveParams.Add(new DBParameter("GroupCode", strGroupCode));
@@ -727,12 +702,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// <returns>true or false</returns>
         public bool UpdateInvestEmail(long GrouId, string EmailId, string PAN, string Mob)
         {
-            bool retValue = true;
             try
             {
                 CreateICommonLibDALInstance();
-                retValue = iCommonLibDAL.UpdateInvestEmail(GrouId, EmailId, PAN, Mob);
-                return retValue;
+                return iCommonLibDAL.UpdateInvestEmail(GrouId, EmailId, PAN, Mob);
             }
             catch
             {
@@ -748,12 +721,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// <returns>true or false</returns>
         public bool SaveLoggedInUserDataAccess(int UserID, int ApplID)
         {
-            bool retValue = true;
             try
             {
                 CreateICommonLibDALInstance();
-                retValue = iCommonLibDAL.SaveLoggedInUserDataAccess(UserID, ApplID);
-                return retValue;
+                return iCommonLibDAL.SaveLoggedInUserDataAccess(UserID, ApplID);
             }
             catch
             {
@@ -772,8 +743,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             try
             {
                 CreateICommonLibDALInstance();
-                int LogiUserSessID = iCommonLibDAL.SaveLoggedInUserLoginDetails(UserID, ApplID, processType);
-                return LogiUserSessID;
+                return iCommonLibDAL.SaveLoggedInUserLoginDetails(UserID, ApplID, processType);
             }
             catch
             {
@@ -786,8 +756,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             try
             {
                 CreateICommonLibDALInstance();
-                int LogiUserSessID = iCommonLibDAL.SaveLoggedInUserLoginDetails(UserID, ApplID, processType, ipAddress);
-                return LogiUserSessID;
+                return iCommonLibDAL.SaveLoggedInUserLoginDetails(UserID, ApplID, processType, ipAddress);
             }
             catch
             {
@@ -1232,13 +1201,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         public DataTable GetTotalInward(string startdate, string enddate, string type, string filterquery)
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetTotalInward(startdate, enddate, type, filterquery);
-                return returnValue;
+                return iCommonLibDAL.GetTotalInward(startdate, enddate, type, filterquery);
             }
             catch
             {
@@ -1248,13 +1214,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         public DataTable GetSIPPurchaseWidget(bool ISPURCHASE)
         {
-            DataTable returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetSIPPurchaseWidget(ISPURCHASE);
-                return returnValue;
+                return iCommonLibDAL.GetSIPPurchaseWidget(ISPURCHASE);
             }
             catch
             {
@@ -1264,13 +1227,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         public DataSet GetTotalSumm(string startdate, string enddate, string type, string filterquery)
         {
-            DataSet returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetTotalSumm(startdate, enddate, type, filterquery);
-                return returnValue;
+                return iCommonLibDAL.GetTotalSumm(startdate, enddate, type, filterquery);
             }
             catch
             {
@@ -1280,13 +1240,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         public DataSet GetMembDatails(string startdate, string enddate)
         {
-            DataSet returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetMembDatails(startdate, enddate);
-                return returnValue;
+                return iCommonLibDAL.GetMembDatails(startdate, enddate);
             }
             catch
             {
@@ -1324,13 +1281,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         public DataSet GetOTPList(string MobNo, string Source)
         {
-            DataSet returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetOTPList(MobNo, Source);
-                return returnValue;
+                return iCommonLibDAL.GetOTPList(MobNo, Source);
             }
             catch
             {
@@ -1340,13 +1294,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         public DataSet GetVersion(string IFAID, string TYPE)
         {
-            DataSet returnValue = null;
-
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetVersion(IFAID, TYPE);
-                return returnValue;
+                return iCommonLibDAL.GetVersion(IFAID, TYPE);
             }
             catch
             {
@@ -1369,12 +1320,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         public DataTable GetFavouriteMenu(int UserID)
         {
-            DataTable returnValue = null;
             try
             {
                 CreateICommonLibDALInstance();
-                returnValue = iCommonLibDAL.GetFavouriteMenu(UserID);
-                return returnValue;
+                return iCommonLibDAL.GetFavouriteMenu(UserID);
             }
             catch
             {
