@@ -80,14 +80,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
         private void CreateDALInstance()
         {
-            CommonLibDALFactory nBusinessLogicFactory = null;
+            CommonLibDALFactory dalFactory = null;
 
             try
             {
                 if (iCommonGUISQLDAL == null)
                 {
-                    nBusinessLogicFactory = new CommonLibDALFactory(this.dataLibrary);
-                    iCommonGUISQLDAL = nBusinessLogicFactory.GetCommonGUIDAL(VMGoldCommonGUI.MailLogS);
+                    dalFactory = new CommonLibDALFactory(this.dataLibrary);
+                    iCommonGUISQLDAL = dalFactory.GetCommonGUIDAL(VMGoldCommonGUI.MailLogS);
                 }
             }
             catch

@@ -112,7 +112,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 						case FrequencyType.Weekly:
 							// the first chosen week day from now on, at the same time of day
 							nextRunDateTime = nextRunDateTime.AddDays(timespan.Days);
-							for(noOfDays = 0; (noOfDays < 7) && ((nextRunDateTime < currentDateTime) || (weekDays.IndexOf(nextRunDateTime.DayOfWeek.GetHashCode().ToString()) == -1)); noOfDays++)
+							for(noOfDays = 0; (noOfDays < 7) && ((nextRunDateTime < currentDateTime) || (weekDays.IndexOf(((int)nextRunDateTime.DayOfWeek).ToString()) == -1)); noOfDays++)
 								nextRunDateTime = nextRunDateTime.AddDays(1);
 							break;
 					}
@@ -140,12 +140,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 		{
 			int scheduleConfigID = 0;
 			DateTime nextRunDateTime = new DateTime(1900, 1, 1), scheduleEndDateTime = new DateTime(1900, 1, 1);
-			bool deactivate = false;
+			bool active = false;
 
 			string currentWeekDay = "", weekDays = "";
 			int currentIndex = 0;
 			double interval = 0;
-			double iwday = 0;
+			double daysBack = 0;
 			FrequencyType freqType;
 			int intFreqTypeId = 0;
 			
@@ -162,7 +162,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 				switch(freqType)
 				{
 					case FrequencyType.Once:
-						deactivate = false;
+						active = false;
 						break;
 
 					case FrequencyType.Daily:
@@ -175,7 +175,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 						if(currentIndex == -1)
 						{
 							// curWeekDay is not available in the weekDay choice of the schedule
-							currentWeekDay = nextRunDateTime.DayOfWeek.GetHashCode().ToString();
+							currentWeekDay = ((int)nextRunDateTime.DayOfWeek).ToString();
 							currentIndex = weekDays.IndexOf(currentWeekDay);
 						}
 
@@ -185,18 +185,18 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 							// take the next available week day choice, and update the next run datetime with the 
 							// number of days until that choice
 
-							iwday = Convert.ToInt32(currentWeekDay) - Convert.ToInt32(weekDays[0].ToString());
+							daysBack = Convert.ToInt32(currentWeekDay) - Convert.ToInt32(weekDays[0].ToString());
 							foreach(char weekDay in weekDays)
 							{
 								if(weekDay > currentWeekDay[0])
 								{
 									// a later choice of this week comes first
-									iwday = currentWeekDay[0] - weekDay;
+									daysBack = currentWeekDay[0] - weekDay;
 									break;
 								}
 							}
-							nextRunDateTime = nextRunDateTime.AddDays(-iwday);
-							if(iwday > 0)
+							nextRunDateTime = nextRunDateTime.AddDays(-daysBack);
+							if(daysBack > 0)
 							{
 								// increment the days by 7.
 								interval = 7;
@@ -236,21 +236,21 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 				{
 					if(scheduleEndDateTime == new DateTime(1900, 1, 1))
 					{
-						deactivate = true;
+						active = true;
 					}
 					else
 					{
 						if(nextRunDateTime <= scheduleEndDateTime)
 						{
-							deactivate = true;
+							active = true;
 						}
 						else
 						{
-							deactivate = false;
+							active = false;
 						}
 					}
 				}
-				return iCommonLibDAL.SetNextRunDateTime(scheduleConfigID, intFreqTypeId, nextRunDateTime, deactivate);
+				return iCommonLibDAL.SetNextRunDateTime(scheduleConfigID, intFreqTypeId, nextRunDateTime, active);
 			}
 			catch
 			{
@@ -267,7 +267,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 		internal string GetAutoGroupCode(string series, ICommonLibDAL iCommonLibDAL)
 		{
 			int autoCode = 0;
-			string userID = "";
+			string autoGroupCode = "";
 
 			try
 			{
@@ -277,17 +277,17 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 					
 					if(series.Trim().Length == 1)
 					{
-						userID = series.Trim() + autoCode.ToString().PadLeft(5, '0');
+						autoGroupCode = series.Trim() + autoCode.ToString().PadLeft(5, '0');
 					}
 					else if(series.Trim().Length == 0)
 					{
-						userID = autoCode.ToString().PadLeft(6, '0');
+						autoGroupCode = autoCode.ToString().PadLeft(6, '0');
 					}
 					else if(series.Trim().Length ==2)
 					{
-						userID = series.Trim() + autoCode.ToString().PadLeft(4, '0');
+						autoGroupCode = series.Trim() + autoCode.ToString().PadLeft(4, '0');
 					}
-					return userID;
+					return autoGroupCode;
 				}
 				else
 				{
@@ -356,18 +356,18 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 		{
 			int groupHeadResiAddrID = 0, groupHeadOffiAddrID = 0, memberResiAddrID = 0, memberOffiAddrID = 0;
 			int groupResiAddrID = 0, groupOffiAddrID = 0;
-			DataRow drTemp = null;
+			DataRow groupAddressRow = null;
 			try
 			{
 				foreach(DataRow mRow in memberDetails.Rows)
 				{
-					drTemp = iCommonLibDAL.GetGroupAddressIDs(Convert.ToInt32(mRow["GrouID"]));
-					if(drTemp != null)
+					groupAddressRow = iCommonLibDAL.GetGroupAddressIDs(Convert.ToInt32(mRow["GrouID"]));
+					if(groupAddressRow != null)
 					{
-						groupResiAddrID = Convert.ToInt32(DBLibrary.IsNull(drTemp["GrouResiAddrID"], typeof(int)));
-						groupOffiAddrID = Convert.ToInt32(DBLibrary.IsNull(drTemp["GrouOffiAddrID"], typeof(int)));
-						groupHeadResiAddrID = Convert.ToInt32(DBLibrary.IsNull(drTemp["GrouHeadResiAddrID"], typeof(int)));
-						groupHeadOffiAddrID = Convert.ToInt32(DBLibrary.IsNull(drTemp["GrouHeadOffiAddrID"], typeof(int)));
+						groupResiAddrID = Convert.ToInt32(DBLibrary.IsNull(groupAddressRow["GrouResiAddrID"], typeof(int)));
+						groupOffiAddrID = Convert.ToInt32(DBLibrary.IsNull(groupAddressRow["GrouOffiAddrID"], typeof(int)));
+						groupHeadResiAddrID = Convert.ToInt32(DBLibrary.IsNull(groupAddressRow["GrouHeadResiAddrID"], typeof(int)));
+						groupHeadOffiAddrID = Convert.ToInt32(DBLibrary.IsNull(groupAddressRow["GrouHeadOffiAddrID"], typeof(int)));
 					}
 					else
 					{
@@ -428,7 +428,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         internal string WriteLog(Exception ex, string fileName)
         {
             string executingDir = "";
-            string tempFilePath = "", filePath = "";
+            string logDirectory = "", filePath = "";
             StreamWriter sw = null;
 
             try
@@ -436,12 +436,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
 				executingDir = System.Environment.CurrentDirectory;
 
-				tempFilePath = executingDir + @"\ErrorLogs";
+				logDirectory = executingDir + @"\ErrorLogs";
 
-				filePath = tempFilePath + @"\" + fileName + ".txt";
+				filePath = logDirectory + @"\" + fileName + ".txt";
 
                 //make sure that the directory exists.
-                this.CreateDirectoy(tempFilePath);
+                this.CreateDirectoy(logDirectory);
 
                 sw = File.AppendText(filePath);
 

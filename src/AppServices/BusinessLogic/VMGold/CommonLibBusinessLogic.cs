@@ -166,7 +166,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
         /// <returns>Auto Code</returns>
         public string GetAutoGroupCode(string series)
         {
-            string autoAccountCode = "";
+            string autoGroupCode = "";
             CommonLibBL commonLibBL = null;
             try
             {
@@ -174,7 +174,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                 CreateICommonLibDALInstance();
                 // The code generation for the series is left to CommonLibBL. An empty string is
                 // returned only if that call returns one.
-                autoAccountCode = commonLibBL.GetAutoGroupCode(series, iCommonLibDAL);
+                autoGroupCode = commonLibBL.GetAutoGroupCode(series, iCommonLibDAL);
             }
             catch
             {
@@ -184,7 +184,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 commonLibBL = null;
             }
-            return autoAccountCode;
+            return autoGroupCode;
         }
 
         /// <summary>
@@ -539,13 +539,13 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                 // Keeps only the text after the last dot. For example, "dbo.vwCustomerBrowser"
                 // becomes "vwCustomerBrowser", and a name with no dot is kept as it is.
                 string[] fromClauseArray = fromClause.Split('.');
-                String FromClause = fromClauseArray[fromClauseArray.Length - 1];
+                String objectName = fromClauseArray[fromClauseArray.Length - 1];
 
                 // Only Oracle receives the bare object name. Other databases get fromClause
                 // exactly as the caller passed it.
                 if (dataLibrary.Database == DatabaseType.Oracle)
                 {
-                    fromClause = FromClause;
+                    fromClause = objectName;
                 }
 
                 returnValue = iCommonLibDAL.GetPageData(selectClause, fromClause, whereClause, orderByColumn,
@@ -555,7 +555,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                 // The view name check ignores case and surrounding spaces. Only this view's page
                 // is post-processed by ModifyMemberDetails, and the processed table replaces the
                 // DAL result.
-                if (FromClause.Trim().ToUpper() == "VWCUSTOMERBROWSER")
+                if (objectName.Trim().ToUpper() == "VWCUSTOMERBROWSER")
                 {
                     commonLibBL = new CommonLibBL(dataLibrary);
                     returnValue = commonLibBL.ModifyMemberDetails(returnValue, iCommonLibDAL);
@@ -648,11 +648,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
             {
                 CreateICommonLibDALInstance();
 
-                foreach (DataRow drTemp in groupCodeTable.Rows)
+                foreach (DataRow groupCodeRow in groupCodeTable.Rows)
                 {
                     // Rows with a blank GroupCode are skipped. The column must exist, or the
                     // indexer throws.
-                    strGroupCode = drTemp["GroupCode"].ToString().Trim();
+                    strGroupCode = groupCodeRow["GroupCode"].ToString().Trim();
                     if (strGroupCode != "")
                     {
                         // The PDF path is created before the export, because GetFileName also
